@@ -1,0 +1,29 @@
+using UnityEngine;
+using TMPro;
+
+public class DropdownSample : MonoBehaviour
+{
+    [SerializeField]
+    private TextMeshProUGUI text;
+
+    [SerializeField]
+    private TMP_Dropdown dropdownWithoutPlaceholder;
+
+    [SerializeField]
+    private TMP_Dropdown dropdownWithPlaceholder;
+
+    public void OnButtonClick()
+    {
+        // A value of -1 means no option has been picked yet; only the dropdown with the
+        // placeholder is checked.
+        if (dropdownWithPlaceholder.value > -1)
+        {
+            text.text = "Selected values:\n" + dropdownWithoutPlaceholder.value.ToString() + " - " + dropdownWithPlaceholder.value.ToString();
+        }
+        else
+        {
+            text.text = "Error: Please make a selection";
+        }
+    }
+
+}
