@@ -39,9 +39,9 @@ public class BlockCtr_chest : MonoBehaviour
         MainBattleCtr.blockList.Remove(this.gameObject);
         MainBattleCtr.TakeDamage(blockDamage);
         GameObject fx = Instantiate(Resources.Load<GameObject>("Prefabs/vfx_blockDisappearDamagePlayer"), transform.position, Quaternion.identity);
-        fx.transform.GetChild("healthT").GetComponent<TextMeshProUGUI>().text = "-"+blockDamage.ToString();
-        fx.transform.GetChild("healthT").transform.DOLocalMoveY(0.8f, 1);
-        fx.transform.GetChild("healthT").DOScale(0, 1).SetEase(Ease.OutElastic).From();
+        FindChild.GetChild(fx.transform, "healthT").GetComponent<TextMeshProUGUI>().text = "-"+blockDamage.ToString();
+        FindChild.GetChild(fx.transform, "healthT").transform.DOLocalMoveY(0.8f, 1);
+        FindChild.GetChild(fx.transform, "healthT").DOScale(0, 1).SetEase(Ease.OutElastic).From();
         // The damage popup lives one second, matching its rise and scale tweens.
         Destroy(fx, 1);
         Destroy(gameObject);

@@ -3,7 +3,6 @@ using UnityEngine;
 using DG.Tweening;
 using TMPro;
 using UnityEngine.UI;
-using UnityEngine.Android;
 
 public class BlockCtr_normal : MonoBehaviour
 {

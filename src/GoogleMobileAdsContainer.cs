@@ -95,6 +95,7 @@ public class GoogleMobileAdsContainer : MonoBehaviour
 
 	public void DoubleReward(int _gold, int _gem, Action callback)
 	{
+		gold = _gold; gem = _gem;
 		UnionAds.Instance.ShowExpressRewardAd(
 			() => { adTypeNow = "GameEnd"; SetGemGold(); },
 			() =>
