@@ -202,6 +202,9 @@ namespace UnityEngine
 
         public static void RegisterScene(int buildIndex, Action build) => scenes[buildIndex] = build;
 
+        /// <summary>Every object of the loaded scenes, in the order they were made.</summary>
+        public static IEnumerable<GameObject> Objects() => live.Where(g => !g.destroyed).ToList();
+
         public static void Frame()
         {
             frameCount++;
