@@ -39,11 +39,11 @@ public class BallTests : GameTest
     [Fact]
     public void FireBallBurnsTheBlocksInItsBox()
     {
-        var row = Row(0, 1.45f, 2.9f);
+        var row = Row(-1.45f, 0, 2.9f);
         var ball = Fire("fireball", 0);
         Host.Wait(1.2f);
         Assert.False(ball);
-        Assert.Equal(new[] { 40, 70, 100 }, Health(row));
+        Assert.Equal(new[] { 70, 40, 100 }, Health(row));
     }
 
     [Fact]
