@@ -80,6 +80,7 @@ public class BlockCreator : MonoBehaviour
 		oderLayerId--;
 		gameObject.GetComponent<BlockCtr>().blockType = _type;
 		gameObject.GetComponent<BlockCtr>().maxHealth = _health;
+		gameObject.GetComponent<BlockCtr>().health = _health;
 		gameObject.GetComponent<BlockCtr>().blockDamage = _blockDamage;
 		if (_type != "boss" && _type != "chest" && Random.value < MainBattleCtr.shieldChance)
 		{
@@ -149,6 +150,7 @@ public class BlockCreator : MonoBehaviour
 		GameObject gameObject = Object.Instantiate((GameObject)Resources.Load("Prefabs/block_boss"), position, Quaternion.identity);
 		gameObject.GetComponent<BlockCtr>().blockType = "boss";
 		gameObject.GetComponent<BlockCtr>().maxHealth = Mathf.FloorToInt((float)normalHealth * gameObject.GetComponent<BlockCtr_boss>().xMaxHealth);
+		gameObject.GetComponent<BlockCtr>().health = gameObject.GetComponent<BlockCtr>().maxHealth;
 		gameObject.GetComponent<BlockCtr>().blockDamage = 999;
 		MainBattleCtr.blockList.Add(gameObject);
 	}

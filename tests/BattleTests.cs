@@ -114,15 +114,26 @@ public class BattleTests : GameTest
     {
         ToBattle();
         ClearBlocks();
-        Place(0, 2, "healer");
-        var near = Place(1.45f, 2);
-        var far = Place(2.9f, 2);
+        // Healers in columns 1 and 3 of the top row reach every new-row slot but the last.
+        Place(-2.2f, 6.05f, "healer");
+        Place(0.7f, 6.05f, "healer");
+        var near = Place(-0.75f, 6.05f);
+        var far = Place(3.6f, 6.05f);
         Host.Wait(0.1f);
         foreach (var b in new[] { near, far }) b.TakeDamage(50, b.transform.position + Vector3.up);
         MainBattleCtr._self.nextRound();
-        MainBattleCtr._self.waveEnd.Invoke();
+        Assert.Contains(Blocks, b => b.transform.position.y > 7 && b.transform.position.x < 3);
         Assert.Equal((70, 50), (near.health, far.health));
         Assert.Equal(1, Playing("game/monster-heal"));
+        Assert.True(Obj("dot0").GetComponent<Toggle>().isOn);
+
+        ClearBlocks();
+        BlockCreator.normalHealth = 880;
+        foreach (var x in new[] { -3.65f, -0.75f, 2.15f }) Place(x, 6.05f, "healer");
+        Host.Wait(0.1f);
+        MainBattleCtr._self.nowWave = 19;
+        Host.Wait(0.1f);
+        Assert.Equal(8800, Assert.Single(Blocks, b => b.blockType == "boss").health);
 
         ClearBlocks();
         Place(0, 2, "shooter");
