@@ -101,9 +101,10 @@ public class MenuTests : GameTest
     public void ChestWaitsThenOpensToTheRewardScreen()
     {
         User.GetOneChest();
+        User.GetOneChest();
         User.SpendGem(100);
         Click("OpenChestPlane");
-        Assert.Equal("1", Tmp("ChestNumber"));
+        Assert.Equal("2", Tmp("ChestNumber"));
         Assert.StartsWith("1", Tmp("TimeTextMesh"));
         Assert.Equal("50", Obj("BuyByGem").transform.GetChild(0).GetComponent<Text>().text);
         User.chestLastOpenedTime = User.chestLastOpenedTime.AddMinutes(-6);
@@ -118,17 +119,16 @@ public class MenuTests : GameTest
         Click("OpenChest");
         Host.Wait(3.2f);
         Click("NormalReward");
-        Assert.Equal((140, 120, 0), (User.gold, User.gem, User.chestNumber));
+        Assert.Equal((140, 120, 1), (User.gold, User.gem, User.chestNumber));
         Assert.False(Obj("GameSuccessPlane").activeSelf);
 
-        User.GetOneChest();
-        Host.Wait(0.1f);
+        // The wait has just started again, so the reward screen opens nothing.
         Obj("BuyByGem").GetComponent<Button>().onClick.Invoke();
         Assert.Equal(70, User.gem);
         Assert.True(Obj("GameSuccessPlane").activeSelf);
         Host.Wait(3.2f);
         Click("AdReward");
-        Assert.Equal((220, 110, 0), (User.gold, User.gem, User.chestNumber));
+        Assert.Equal((140, 70, 1), (User.gold, User.gem, User.chestNumber));
     }
 
     [Fact]

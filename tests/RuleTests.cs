@@ -118,12 +118,14 @@ public class RuleTests : GameTest
     {
         Assert.Equal(0, User.OpenOneChest());
         User.GetOneChest();
-        var started = User.chestLastOpenedTime.AddMinutes(-10);
+        Assert.Equal(0, User.OpenOneChest());
+        var started = User.chestLastOpenedTime.AddMinutes(-15);
         User.chestLastOpenedTime = started;
         User.GetOneChest();
         Assert.Equal((2, started), (User.chestNumber, User.chestLastOpenedTime));
         Assert.Equal(1, User.OpenOneChest());
         Assert.True(User.chestLastOpenedTime > started);
+        Assert.Equal(0, User.OpenOneChest());
         Assert.Equal(1, User.chestNumber);
     }
 

@@ -151,9 +151,12 @@ namespace Database
             Save();
         }
 
+        /// <summary>
+        /// Opens a chest only when one is held and its wait is over; the wait then starts again.
+        /// </summary>
         public int OpenOneChest()
         {
-            if (chestNumber <= 0)
+            if (chestNumber <= 0 || (DateTime.Now - chestLastOpenedTime).TotalMinutes < spendMinutes)
             {
                 return 0;
             }
