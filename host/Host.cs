@@ -6,6 +6,7 @@ using System.Linq;
 using Database;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -50,14 +51,18 @@ namespace GameHost
             return true;
         }
 
-        /// <summary>Presses at a world point, holds a few frames and releases.</summary>
-        public static void Aim(float x, float y)
+        /// <summary>Presses at a world point, holds a few frames and releases; false when no camera shows one.</summary>
+        public static bool Aim(float x, float y)
         {
+            if (Camera.main == null) return false;
+            // A press while the pause menu or the scene fade covers the screen lands on that UI.
+            EventSystem.current.pointerOverUI = Engine.Objects().Any(g => (g.name == "PauseMenu" || g.name == "Fade") && g.activeInHierarchy);
             var screen = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
             Input.SetPointer(screen, true);
             Wait(0.1f);
             Input.SetPointer(screen, false);
             Engine.Frame();
+            return true;
         }
 
         /// <summary>The game's log lines since the last call.</summary>
@@ -90,7 +95,7 @@ namespace GameHost
 
         public static void Main(string[] args)
         {
-            Boot(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ballgame"));
+            Boot(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "ballgame"));
             Console.WriteLine("commands: click NAME [N], aim X Y, wait SECONDS, quit");
             Report();
             string line;
@@ -105,7 +110,7 @@ namespace GameHost
                         if (!Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 1)) Console.WriteLine("no active button or toggle named " + words[1]);
                         break;
                     case "aim" when words.Length > 2:
-                        Aim(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
+                        if (!Aim(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture))) Console.WriteLine("nothing to aim at here");
                         break;
                     case "wait" when words.Length > 1:
                         Wait(float.Parse(words[1], CultureInfo.InvariantCulture));

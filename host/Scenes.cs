@@ -119,7 +119,7 @@ namespace GameHost
             var notOpen = Ui("NotOpenView", pop).transform;
             Label("Text", Button("BuyByGem", notOpen, chest, "OpenByGem").transform, "");
             Button("BuyByAd", notOpen, chest, "OpenByAd");
-            Ui("NoChestView", pop);
+            Hidden(Ui("NoChestView", pop));
             Tmp("TimeTextMesh", pop);
             Tmp("ChestNumber", pop);
             Button("OpenChestPlane", main.transform, ui, "ToggleChestPlane", true);

@@ -215,6 +215,8 @@ public class BattleTests : GameTest
         Click("Music");
         Assert.False(UIAudioManagerContainer.instance.Bgmsing());
         Assert.Equal(0, Playing("bgm-fight"));
+        Host.Aim(0, 5);
+        Assert.Equal(0, MainBattleCtr._self.nowWave);
         Click("BackToGame");
         Assert.Equal(1, Time.timeScale);
 

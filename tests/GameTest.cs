@@ -65,7 +65,8 @@ public abstract class GameTest : IDisposable
     protected static void ToBattle()
     {
         Click("StartBattle");
-        Host.Wait(3);
+        // The fade covers the battle for two seconds after it loads.
+        Host.Wait(4.5f);
         Assert.Equal(1, Scene);
     }
 
