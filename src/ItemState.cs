@@ -55,6 +55,11 @@ public class ItemState : MonoBehaviour
             .Append(chest_Up.transform.DOLocalRotate(new Vector3(0, 0, 0), 1f).SetEase(Ease.OutBounce))
             .PrependInterval(2.0F)
             .SetLoops(-1);
+        // A new sequence plays at once; it waits here until SetChestState turns it on.
+        if (!ifChestAni)
+        {
+            chestSequence.Pause();
+        }
     }
 
     public void SetChestState(bool _bool)

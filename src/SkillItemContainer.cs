@@ -30,6 +30,7 @@ public class SkillItemContainer : MonoBehaviour
 			this._skillLevel = Database.UserInfoContainer.instance.UpgradeSkill(this.mySkill);
 			UIAudioManagerContainer.instance.Play("spend-gold");
 			ContentUpdate();
+			notext = "";
 		}else{
 			
 			// Only a database-side refusal opens the pop-up; level and max-level refusals just
@@ -39,7 +40,7 @@ public class SkillItemContainer : MonoBehaviour
 				UIControlContainer.instance.OpenPopPlane();
 			}
 		}
-		// notext is left by CanUpgrade; after a successful upgrade it is empty and no notice
+		// notext is left by CanUpgrade on a refusal; a successful upgrade clears it, so no notice
 		// appears.
 		if (notext != "") { ShowNote(notext); UIAudioManagerContainer.instance.Play("click"); }
 	}

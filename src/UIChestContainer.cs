@@ -76,6 +76,7 @@ public class UIChestContainer : MonoBehaviour
         notopenView.gameObject.SetActive(!opened);
         btnGem.gameObject.SetActive(false);
         btnAd.gameObject.SetActive(true);
+        nochestView.gameObject.SetActive(false);
     }
 
     private void SetNeedGem(int gem)
@@ -138,6 +139,7 @@ public class UIChestContainer : MonoBehaviour
         {
             chestTimerPlane.SetActive(false);
             opened = false;
+            ItemState._self.SetChestState(false);
             NoChest();
         }
     }

@@ -86,6 +86,7 @@ public  class UIGameWinContainer : MonoBehaviour
 
         // The lid timing follows dely: it opens at 2.0 s and settles from 2.45 s, right after the
         // first 0.25 s turn ends.
+        this.lightBG.transform.DOKill();
         this.lightBG.transform.DOScale(0, dely + 0.2f).From();
         this.lightBG.transform.DOLocalRotate(new Vector3(0, 0, 360), 15, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetLoops(-1);
     
@@ -179,6 +180,7 @@ public  class UIGameWinContainer : MonoBehaviour
             // With any count other than 1 back, the screen just closes and no gold or gem is paid
             // out.
             int number = UserInfoContainer.instance.OpenOneChest();
+            openFromChest = false;
             print(string.Format("打开宝箱: {0}", number));
             if (number != 1)
             {

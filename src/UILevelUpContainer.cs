@@ -13,6 +13,7 @@ public  class UILevelUpContainer : MonoBehaviour
         float myFloat = 0;
         
         // light
+        this.lightBG.transform.DOKill();
         this.lightBG.transform.DOScale(0, myFloat + 0.2f).From();
         this.lightBG.transform.DOLocalRotate(new Vector3(0, 0, 360), 15, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetLoops(-1);
 

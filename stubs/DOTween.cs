@@ -184,9 +184,11 @@ namespace DG.Tweening
             return all.Count;
         }
 
-        internal static void Kill(object target)
+        internal static int Kill(object target)
         {
-            foreach (var t in active.Where(t => t.target == target)) t.killed = true;
+            var hit = active.Where(t => t.target == target && !t.killed && !t.complete).ToList();
+            foreach (var t in hit) t.killed = true;
+            return hit.Count;
         }
     }
 
@@ -284,10 +286,6 @@ namespace DG.Tweening
 
         public static Tweener DOValue(this UnityEngine.UI.Slider s, float end, float duration) => Tweens.Float(s, duration, () => s.value, v => s.value = v, end);
 
-        public static int DOKill(this Component target, bool complete = false)
-        {
-            DOTween.Kill(target);
-            return 0;
-        }
+        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target);
     }
 }

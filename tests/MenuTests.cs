@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using DG.Tweening;
 using GameHost;
 using UnityEngine;
 using UnityEngine.UI;
@@ -37,6 +38,7 @@ public class MenuTests : GameTest
         Assert.Equal(56, User.gold);
         Assert.Equal("56", Text("Gold"));
         var item = Obj("PlaneTop").transform.GetChild(0).GetComponent<SkillItemContainer>();
+        Assert.False(item.note.activeSelf);
         Assert.Equal("火球 (Lv1)", item._name.text);
         Assert.Equal(new[] { "30", "+12", "48" }, new[] { item.attack, item.nextLevel, item.upgradeGold }.Select(g => g.GetComponent<TMPro.TextMeshProUGUI>().text));
     }
@@ -100,6 +102,9 @@ public class MenuTests : GameTest
     [Fact]
     public void ChestWaitsThenOpensToTheRewardScreen()
     {
+        var lid = Obj("ItemChest").transform.GetChild(0);
+        Host.Wait(2.5f);
+        Assert.Equal(0, lid.localEulerAngles.y);
         User.GetOneChest();
         User.GetOneChest();
         User.SpendGem(100);
@@ -118,6 +123,9 @@ public class MenuTests : GameTest
         Assert.True(Obj("OpenChest").activeSelf);
         Click("OpenChest");
         Host.Wait(3.2f);
+        Assert.NotEqual(0, lid.localEulerAngles.y);
+        helper.UnionAds.Instance.SetRewardForTests(false);
+        Click("AdReward");
         Click("NormalReward");
         Assert.Equal((140, 120, 1), (User.gold, User.gem, User.chestNumber));
         Assert.False(Obj("GameSuccessPlane").activeSelf);
@@ -127,6 +135,8 @@ public class MenuTests : GameTest
         Assert.Equal(70, User.gem);
         Assert.True(Obj("GameSuccessPlane").activeSelf);
         Host.Wait(3.2f);
+        Assert.Equal(1, Get<UIGameWinContainer>("GameSuccessPlane").lightBG.transform.DOKill());
+        helper.UnionAds.Instance.SetRewardForTests(true);
         Click("AdReward");
         Assert.Equal((140, 70, 1), (User.gold, User.gem, User.chestNumber));
     }
@@ -179,6 +189,7 @@ public class MenuTests : GameTest
         Host.Wait(3.2f);
         Click("NormalReward");
         Assert.Equal(1, Playing("level-upgrade"));
+        Assert.False(ItemState._self.ifChestAni);
     }
 
     [Fact]
@@ -215,6 +226,10 @@ public class MenuTests : GameTest
         Assert.Equal(2, User.gameLevel);
         Assert.Equal(1, Playing("win"));
         Assert.Equal(0, User.GetGameType());
+        Host.Wait(3.2f);
+        helper.UnionAds.Instance.SetRewardForTests(true);
+        Click("AdReward");
+        Assert.Equal((180, 40), (User.gold, User.gem));
 
         ToBattle();
         MainBattleCtr.TakeDamage(100);
