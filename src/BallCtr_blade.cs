@@ -79,9 +79,8 @@ public class BallCtr_blade : MonoBehaviour
 
         Destroy(vfxHit, 0.5f);
 
-        // The damage point is the collider's point closest to the world origin, not the contact
-        // point.
-        collision.GetComponent<BlockCtr>().TakeBladeDamage(this.GetComponent<BallCtr>().damage, collision.ClosestPoint(Vector2.zero));
+        // The damage point is the collider's point closest to the ball.
+        collision.GetComponent<BlockCtr>().TakeBladeDamage(this.GetComponent<BallCtr>().damage, collision.ClosestPoint(this.transform.position));
         bladeTime--;
         if (bladeTime <= 0)
         {

@@ -59,7 +59,7 @@ public class BallCtr_damageball : MonoBehaviour
 		// Health is read before the hit so the ball's damage budget can be reduced by what the
 		// block had left.
 		int health = component.health;
-		component.TakeHighDamage(base.GetComponent<BallCtr>().damage, collision.ClosestPoint(Vector2.zero));
+		component.TakeHighDamage(base.GetComponent<BallCtr>().damage, collision.ClosestPoint(base.transform.position));
 		if (health >= 0)
 		{
 			GetComponent<BallCtr>().damage -= health;

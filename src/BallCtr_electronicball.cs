@@ -54,9 +54,8 @@ public class BallCtr_electronicball : MonoBehaviour
 			BlockCtr component = collision.gameObject.GetComponent<BlockCtr>();
 			_ = collision.GetContact(0).point;
 			component.TakeElectronicDamage(base.GetComponent<BallCtr>().damage);
-			// Health is read after the damage, so the hit effect is skipped when the block is
-			// already down.
-			if (collision.gameObject.GetComponent<BlockCtr>().health > base.GetComponent<BallCtr>().damage)
+			// A block the hit took down has left blockList, so the hit effect is skipped for it.
+			if (MainBattleCtr.blockList.Contains(collision.gameObject))
 			{
 				createVfxHit(collision.gameObject.transform.position, collision.gameObject.GetComponent<BlockCtr>().blockType);
 			}

@@ -341,6 +341,7 @@ public class BlockCtr : MonoBehaviour
             healthText.GetComponent<TextMeshProUGUI>().text = GetComponent<BlockCtr>().health.ToString();
             DamageAni();
             SkillDamageStyleSet("-" + _damage.ToString(), new Color(0.5f, 0f, 0.6f, 1f));
+            healthBar.value = (float)GetComponent<BlockCtr>().health / GetComponent<BlockCtr>().maxHealth;
 
             pic.transform.localPosition = new Vector3(0, 0, 0);
             Vector2 target = _contactPoint - (Vector2)transform.position;
@@ -394,6 +395,7 @@ public class BlockCtr : MonoBehaviour
             {
                 health -= toxinDamage;
                 healthText.GetComponent<TextMeshProUGUI>().text = GetComponent<BlockCtr>().health.ToString();
+                healthBar.value = (float)GetComponent<BlockCtr>().health / GetComponent<BlockCtr>().maxHealth;
                 DamageAni();
                 SkillDamageStyleSet("-" + toxinDamage.ToString(), new Color(0.5f, 0f, 0.6f, 1f));
             }

@@ -126,9 +126,9 @@ public class ShootBall : MonoBehaviour {
                 ballTypeList.Add(firstBallType);
             }else if(i < firstBallCount + group1Count) {
                 ballTypeList.Add(group1Type);
-            }else if(i < firstBallCount + group1Count + group2Type) {
+            }else if(i < firstBallCount + group1Count + group2Count) {
                 ballTypeList.Add(group2Type);
-            }else if(i < firstBallCount + group1Count + group2Type + lastBallType) {
+            }else if(i < firstBallCount + group1Count + group2Count + lastBallCount) {
                 ballTypeList.Add(lastBallType);
             }
         }
